@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OpenFacebookLink : MonoBehaviour
+{
+    public void OpenURL()
+    {
+        Application.OpenURL("fb://page/000000000000000");
+
+    }
+
+}

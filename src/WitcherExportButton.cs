@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class WitcherExportButton : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
