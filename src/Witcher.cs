@@ -30,6 +30,7 @@ public class Witcher : MonoBehaviour
     public Text YellowTabHeader = null;
     public Text points;
     public int PointsUsed = 0;
+    public string ServiceAddress = "http://203.0.113.10/wtc/";
     #endregion
     #region Properties
     public bool SelectionMode
@@ -64,9 +65,9 @@ public class Witcher : MonoBehaviour
             this.mutagens[id].Skill = null;
             return;
         }
-        this.SelectionMode = true;
         this.SelectionSlot = id;
         this.GoToSection(0);
+        this.SelectionMode = true;
     }
     #endregion
 
@@ -235,7 +236,7 @@ public class Witcher : MonoBehaviour
             yield break;
         }
 
-        using (var www = new WWW("http://203.0.113.10/wtc/?action=get&appVersion=1&value=" + key))
+        using (var www = new WWW(this.ServiceAddress + "?action=get&appVersion=1&value=" + key))
         {
             yield return www;
             try
@@ -282,7 +283,7 @@ public class Witcher : MonoBehaviour
         yield return null;
         var exporter = new WitcherBuildExporter(index);
         var output = string.Empty;
-        using (var www = new WWW("http://203.0.113.10/wtc/?action=put&appVersion=1&value=" + exporter.Export()))
+        using (var www = new WWW(this.ServiceAddress + "?action=put&appVersion=1&value=" + exporter.Export()))
         {
             yield return www;
             if (string.IsNullOrEmpty(www.error))
@@ -377,7 +378,7 @@ public class Witcher : MonoBehaviour
         uniqueId += "Android_";
         uniqueId += SystemInfo.deviceUniqueIdentifier;
 
-        using (var www = new WWW("http://203.0.113.10/wtc/?action=log&value=" + uniqueId))
+        using (var www = new WWW(this.ServiceAddress + "?action=log&value=" + uniqueId))
         {
             yield return www;
         }

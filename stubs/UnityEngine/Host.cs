@@ -197,7 +197,7 @@ namespace UnityEngine
         private static List<MonoBehaviour> Behaviours(bool activeOnly)
         {
             return Objects.Where(gameObject => !activeOnly || gameObject.activeInHierarchy)
-                          .SelectMany(gameObject => gameObject.Components.OfType<MonoBehaviour>())
+                          .SelectMany(gameObject => gameObject.GetComponents<MonoBehaviour>())
                           .ToList();
         }
 

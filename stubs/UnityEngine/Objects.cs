@@ -64,11 +64,6 @@ namespace UnityEngine
         {
             get { return this.active && (this.transform.parent == null || this.transform.parent.gameObject.activeInHierarchy); }
         }
-
-        internal IEnumerable<Component> Components
-        {
-            get { return this.components; }
-        }
         #endregion
 
         #region Methods
@@ -87,7 +82,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class
         {
-            return this.components.OfType<T>().FirstOrDefault();
+            return this.GetComponents<T>().FirstOrDefault();
+        }
+
+        public T[] GetComponents<T>() where T : class
+        {
+            return this.components.OfType<T>().ToArray();
         }
 
         /// <summary>
