@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,7 +13,9 @@ using Xunit;
 public class ExampleTests : IDisposable
 {
     private readonly TextWriter console = Console.Out;
-    protected readonly StringWriter output = new StringWriter();
+    private readonly StringWriter output = new StringWriter();
+    private readonly StringWriter serviceLog = new StringWriter();
+    private HttpListener service;
 
     public ExampleTests()
     {
@@ -21,9 +26,33 @@ public class ExampleTests : IDisposable
     public void Dispose()
     {
         Console.SetOut(this.console);
+        if (this.service != null)
+        {
+            this.service.Stop();
+        }
     }
 
-    protected static void Run(params string[] lines)
+    private static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    /// <summary>
+    /// Starts the build service on a free port, then the example pointed at it.
+    /// </summary>
+    private void StartWithService()
+    {
+        var port = FreePort();
+        this.service = BuildService.Listen(port);
+        new Thread(() => BuildService.Serve(this.service, this.serviceLog)) { IsBackground = true }.Start();
+        Example.Start(null, "http://127.0.0.1:" + port + "/wtc/");
+    }
+
+    private static void Run(params string[] lines)
     {
         foreach (var line in lines)
         {
@@ -31,12 +60,12 @@ public class ExampleTests : IDisposable
         }
     }
 
-    protected static T Get<T>(string name) where T : class
+    private static T Get<T>(string name) where T : class
     {
         return Host.Find(name).GetComponent<T>();
     }
 
-    protected static string TextOf(string name)
+    private static string TextOf(string name)
     {
         return Get<Text>(name).text;
     }
@@ -247,5 +276,60 @@ public class ExampleTests : IDisposable
         Run("PageLink OpenURL");
 
         Assert.Contains("Opening URL: fb://page/", this.output.ToString());
+    }
+
+    [Fact]
+    public void AnExportedBuildImportsByItsIdIntoAnotherSlot()
+    {
+        this.StartWithService();
+        Run("Witcher SetBuildZero", "Skill0 Click", "Preview ClickPlus", "key Escape", "key Escape");
+
+        Run("Witcher ExportBuildZero", "Witcher ImportToBuildOne");
+        var id = Host.Keyboard.text;
+        Assert.Matches("^[0-9]+$", id);
+        Assert.Equal("Paste this id to a friend to let him/her import the selected build!", TextOf("LoadingText"));
+        Run("type");
+        Assert.False(Shown("Loading"));
+
+        Run("Witcher ImportToBuildTwo");
+        Assert.Equal("Paste the id of a build to load it in the selected slot!", TextOf("LoadingText"));
+        Run("type " + id);
+
+        Assert.Equal(2, Witcher.Instance.CurrentBuildNumber);
+        Assert.Equal("1/1", TextOf("Skill0Counter"));
+        Assert.Equal("1/0/0/0", TextOf("BuildButton2Text"));
+        Assert.Equal("0/0/0/0", TextOf("BuildButton1Text"));
+    }
+
+    [Fact]
+    public void AnUnknownOrEmptyIdImportsNothing()
+    {
+        this.StartWithService();
+
+        Run("Witcher ImportToBuildOne", "type 999");
+        Assert.Equal("Error: not a valid build", TextOf("LoadingText"));
+
+        Run("wait 1", "Witcher ImportToBuildOne", "type", "wait 1");
+        Assert.False(Shown("Loading"));
+        Assert.True(Host.Find("MenuZero").activeSelf);
+    }
+
+    [Fact]
+    public void AnExportWithNoServiceShowsAnError()
+    {
+        Example.Start(null, "http://127.0.0.1:" + FreePort() + "/wtc/");
+
+        Run("Witcher ExportBuildZero");
+
+        Assert.Equal("ERROR", Host.Keyboard.text);
+    }
+
+    [Fact]
+    public void TheStartLogsTheDeviceAndRequestsABanner()
+    {
+        this.StartWithService();
+
+        Assert.Contains("Device logged: Android_" + SystemInfo.deviceUniqueIdentifier, this.serviceLog.ToString());
+        Assert.Contains("Ad banner requested: ", this.output.ToString());
     }
 }
