@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Linq;
 
 public class WitcherBuildImporter : AWitcherBuildHandler
 {
@@ -27,9 +28,8 @@ public class WitcherBuildImporter : AWitcherBuildHandler
         }
 
 
-        // Only the field count is checked here; a non-numeric slot id still makes int.Parse throw
-        // later, after skill ranks were already written.
-        if (selectedSkills.Split('.').Length != 12)
+        // Twelve fields, each a whole number (an empty slot is -1), as ImportSelectedSkills parses them.
+        if (selectedSkills.Split('.').Length != 12 || selectedSkills.Split('.').Any(id => !int.TryParse(id, out _)))
         {
             throw new ArgumentException("Selected skills not valid");
         }

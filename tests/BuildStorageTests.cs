@@ -33,6 +33,7 @@ public class BuildStorageTests
     [Theory]
     [InlineData("123_-1.-1.-1.-1.-1.-1.-1.-1.-1.-1.-1.-1_0000", "Skill points")]
     [InlineData(AWitcherBuildHandler.EMPTY_SKILLS + "_-1.-1_0000", "Selected skills")]
+    [InlineData(AWitcherBuildHandler.EMPTY_SKILLS + "_-1.-1.-1.-1.-1.-1.-1.-1.-1.-1.-1.x_0000", "Selected skills")]
     [InlineData(AWitcherBuildHandler.EMPTY_SKILLS + "_" + AWitcherBuildHandler.MUTAGENS_IDS + "_00a0", "Mutagens")]
     public void AMalformedBuildIsRefusedBeforeAnythingIsStored(string build, string part)
     {
