@@ -215,6 +215,8 @@ public class Witcher : MonoBehaviour
         this.Loading.GetComponentInChildren<Text>().text = "Paste the id of a build to load it in the selected slot!";
         yield return null;
 #if UNITY_EDITOR
+        this.Loading.transform.localScale = Vector3.zero;
+        busy = false;
         yield break;
 #endif
         var keyboard = TouchScreenKeyboard.Open("", TouchScreenKeyboardType.NumberPad, false, false, false, false, "Insert build id");

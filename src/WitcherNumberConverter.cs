@@ -40,7 +40,7 @@ public class WitcherNumberConverter
             }
             // IndexOf is case sensitive, so 'a' and 'A' are different digit values.
             var digit = Digits.IndexOf(c);
-            if (digit == -1)
+            if (digit == -1 || digit >= radix)
                 throw new ArgumentException(
                     "Invalid character " + c + " in the arbitrary numeral system number",
                     "number");
