@@ -29,7 +29,8 @@ public class WitcherBuildImporter : AWitcherBuildHandler
 
 
         // Twelve fields, each a whole number (an empty slot is -1), as ImportSelectedSkills parses them.
-        if (selectedSkills.Split('.').Length != 12 || selectedSkills.Split('.').Any(id => !int.TryParse(id, out _)))
+        var slotIds = selectedSkills.Split('.');
+        if (slotIds.Length != 12 || slotIds.Any(id => !int.TryParse(id, out _)))
         {
             throw new ArgumentException("Selected skills not valid");
         }
