@@ -78,11 +78,11 @@ public class Witcher : MonoBehaviour
 
     private IEnumerator PlayRandomAudioIterator()
     {
-        var temp = Instantiate(this.goAudio);
-        temp.GetComponentInChildren<AudioSource>().clip = this.clips[Random.Range(0, this.clips.Length)];
-        temp.GetComponentInChildren<AudioSource>().Play();
+        var audioObject = Instantiate(this.goAudio);
+        audioObject.GetComponentInChildren<AudioSource>().clip = this.clips[Random.Range(0, this.clips.Length)];
+        audioObject.GetComponentInChildren<AudioSource>().Play();
         yield return new WaitForSeconds(5);
-        Destroy(temp);
+        Destroy(audioObject);
     }
 
     private IEnumerator BackToMenuZero()

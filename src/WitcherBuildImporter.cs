@@ -42,7 +42,7 @@ public class WitcherBuildImporter : AWitcherBuildHandler
 
         ImportSkills(skillPoints);
         ImportSelectedSkills(selectedSkills);
-        ImportSelectedMutages(selectedMutagens);
+        ImportSelectedMutagens(selectedMutagens);
 
     }
 
@@ -109,7 +109,7 @@ public class WitcherBuildImporter : AWitcherBuildHandler
         }
     }
 
-    private void ImportSelectedMutages(string selectedMutagens)
+    private void ImportSelectedMutagens(string selectedMutagens)
     {
         var index = 0;
         // Each character is one mutagen id, so ids are single digits 0 to 9.

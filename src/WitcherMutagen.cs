@@ -131,19 +131,19 @@ public class WitcherMutagen : MonoBehaviour
     {
         // Compatibility needs a skill with rank above zero that is available, so a skill dropped
         // to rank 0 unlights its link.
-        bool temp = slot != null && slot.Skill != null && slot.Skill.Rank > 0 && slot.Skill.Available;
+        bool hasRankedAvailableSkill = slot != null && slot.Skill != null && slot.Skill.Rank > 0 && slot.Skill.Available;
 
         // Mutagen colours map to Headers by name, not by number: Green is 1 here but 2 in Headers.
         switch (mutagen)
         {
             case Mutagen.Green:
-                return temp && slot.Skill.Tab == (int) Headers.Green;
+                return hasRankedAvailableSkill && slot.Skill.Tab == (int) Headers.Green;
 
             case Mutagen.Red:
-                return temp && slot.Skill.Tab == (int) Headers.Red;
+                return hasRankedAvailableSkill && slot.Skill.Tab == (int) Headers.Red;
 
             case Mutagen.Blu:
-                return temp && slot.Skill.Tab == (int) Headers.Blue;
+                return hasRankedAvailableSkill && slot.Skill.Tab == (int) Headers.Blue;
 
             // None never matches, so every link stays black.
             default:

@@ -60,8 +60,8 @@ public class WitcherMutagenSlot : MonoBehaviour
     public void Init()
     {
         // A stored -1 or an unknown Id finds no skill, giving null and an empty slot.
-        Skill = Witcher.Instance.skills.FirstOrDefault(skillBool =>
-                                                       skillBool.Id ==
+        Skill = Witcher.Instance.skills.FirstOrDefault(candidate =>
+                                                       candidate.Id ==
                                                        PlayerPrefs.GetInt(
                                                            "BUILD" + Witcher.Instance.CurrentBuildNumber +
                                                            "MUTAGENSLOT" + id,
