@@ -105,7 +105,7 @@ public class WitcherBuildImporter : AWitcherBuildHandler
         var index = 0;
         foreach (var selectedSkill in selectedSkills.Split('.'))
         {
-            PlayerPrefs.SetInt("BUILD" + buildIndex + "MUTAGENSLOT" + index++, int.Parse(selectedSkill.ToString()));
+            PlayerPrefs.SetInt("BUILD" + buildIndex + "MUTAGENSLOT" + index++, int.Parse(selectedSkill));
         }
     }
 

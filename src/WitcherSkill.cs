@@ -92,16 +92,16 @@ public class WitcherSkill : MonoBehaviour
         {
             switch (Tab)
             {
-                case 0:
+                case (int) Headers.Red:
                     this.Icon.color = Color.red;
                     break;
-                case 1:
+                case (int) Headers.Blue:
                     this.Icon.color = Color.blue;
                     break;
-                case 2:
+                case (int) Headers.Green:
                     this.Icon.color = Color.green;
                     break;
-                case 3:
+                case (int) Headers.Yellow:
                     this.Icon.color = Color.yellow;
                     break;
             }
